@@ -23,6 +23,36 @@ public class kakinManager : MonoBehaviour
 	{
 		
 	}
+
+	// The plug-in reports each paid purchase; subscribed only while enabled, so a main scene
+	// loaded again is not paid twice.
+	void OnEnable ()
+	{
+		GoogleIABManager.purchaseSucceededEvent += purchaseSucceeded;
+	}
+
+	void OnDisable ()
+	{
+		GoogleIABManager.purchaseSucceededEvent -= purchaseSucceeded;
+	}
+
+	void purchaseSucceeded (GooglePurchase purchase)
+	{
+		switch (purchase.productId) {
+		case "10000gold_50crystal":
+			SucceededItem120 ();
+			break;
+		case "100000gold_500crystal":
+			SucceededItem1140 ();
+			break;
+		case "500000gold_2500crystal":
+			SucceededItem5400 ();
+			break;
+		case "1000000gold_5000crystal":
+			SucceededItem10200 ();
+			break;
+		}
+	}
 	
 	public void purchaseItem120(){
 		Debug.Log("purchaseItem120 called");

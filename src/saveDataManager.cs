@@ -25,7 +25,7 @@ public class saveDataManager {
 		List<itemSaveData> saveDataList= new List<itemSaveData> ();
 		if(reader != null){
 			string encryptedString = reader.ReadString();
-			string decryptedString = Crypt.Decrypt(encryptedString,"");
+			string decryptedString = Crypt.Decrypt(encryptedString,"YOUR_SAVE_PASSWORD");
 			saveDataList = JsonMapper.ToObject<List<itemSaveData>>(decryptedString);
 			reader.Close();
 		}
@@ -50,7 +50,7 @@ public class saveDataManager {
 		otherSaveData saveDataList= new otherSaveData ();
 		if(reader != null){
 			string encryptedString = reader.ReadString();
-			string decryptedString = Crypt.Decrypt(encryptedString,"");
+			string decryptedString = Crypt.Decrypt(encryptedString,"YOUR_SAVE_PASSWORD");
 			saveDataList = JsonMapper.ToObject<otherSaveData>(decryptedString);
 			reader.Close();
 		}
