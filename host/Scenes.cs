@@ -178,6 +178,7 @@ public static class Scenes
         var mm = With<menuManager>("menuManager");
         var materializer = With<itemMaterializer>("itemMaterializer");
         var ads = materializer.gameObject.AddComponent<adManager>();
+        im.materializer = materializer;
         var kakin = With<kakinManager>("kakinManager");
 
         // The screen.
@@ -190,9 +191,9 @@ public static class Scenes
         gm.hpBar.heroHpSlider = gm.hpBar.gameObject.AddComponent<Slider>();
         gm.stomachBar = With<heroHpBar>("stomachBar", hud);
         gm.stomachBar.heroHpSlider = gm.stomachBar.gameObject.AddComponent<Slider>();
-        gm.coinText = Label("coinText", hud);
+        gm.coinText = Label("coinText", hud, "0 G");
         gm.expText = Label("expText", hud);
-        gm.stoneText = Label("stoneText", hud);
+        gm.stoneText = Label("stoneText", hud, "0");
         gm.floorText = Label("floorText", hud);
         gm.bestFloorText = Label("bestFloorText", hud);
         var log = Label("log", hud);
@@ -270,6 +271,7 @@ public static class Scenes
         hm.fs = slider.gameObject.AddComponent<floorSlider>();
         hm.fs.restartFloorText = hm.restartFloorText;
         options.menu3 = kakin.iabCanvas = Obj("iabCanvas", optionMenu, false);
+        Label("packs", kakin.iabCanvas, "10000G+50 / 100000G+500 / 500000G+2500 / 1000000G+5000");
         Closer(kakin.iabCanvas);
         options.menu4 = Obj("titleMenu", optionMenu, false);
         options.menu5 = Obj("debugMenu", optionMenu, false);
