@@ -278,8 +278,8 @@ public static class Scenes
         options.menu5.AddComponent<getUnixTimeStamp>();
 
         var panel = With<actionController>("actionController", canvas);
-        panel.actionPanel = Obj("actionPanel", panel.gameObject, false);
-        panel.actionMenu1 = Label("actionMenu1", panel.actionPanel, "使う / 投げる", false).gameObject;
+        panel.actionPanel = Obj("actionPanel", panel.gameObject);
+        panel.actionMenu1 = Label("actionMenu1", panel.actionPanel, "使う / 投げる").gameObject;
         panel.actionMenu2 = Label("actionMenu2", panel.actionPanel, "装備位置", false).gameObject;
 
         var fade = With<Image>("fadePanel", canvas);
