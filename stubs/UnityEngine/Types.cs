@@ -101,8 +101,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static readonly List<string> log = new List<string>();
-        public static void Log(object message) { log.Add(Convert.ToString(message)); if (log.Count > 200) log.RemoveAt(0); }
+        public static void Log(object message) { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
