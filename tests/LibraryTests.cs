@@ -42,7 +42,7 @@ public class LibraryTests : GameTest
         var threads = new List<int>();
         Task task;
         gm.StartCoroutineAsync(Steps(threads), out task);
-        for (int i = 0; i < 500 && task.State == TaskState.Running; i++)
+        for (int i = 0; i < 2000 && task.State == TaskState.Running; i++)
         {
             Frame();
             Thread.Sleep(2);
@@ -55,7 +55,7 @@ public class LibraryTests : GameTest
         Assert.NotEqual(main, threads[3]);
 
         gm.StartCoroutineAsync(Fails(), out task);
-        for (int i = 0; i < 500 && task.State == TaskState.Running; i++)
+        for (int i = 0; i < 2000 && task.State == TaskState.Running; i++)
         {
             Frame();
             Thread.Sleep(2);

@@ -177,7 +177,7 @@ namespace UnityEngine
                     if (now) Activate(b);
                     else if (b.awoken && b.enabled) Call(b, "OnDisable");
                 }
-                if (!now) coroutines.ForEach(c => { if (c.owner.gameObject == go) c.done = true; });
+                if (!now) coroutines.ForEach(c => { if (c.owner.owner == go) c.done = true; });
             }
             foreach (Transform child in go.transform) RefreshActive(child.gameObject);
         }
@@ -205,7 +205,7 @@ namespace UnityEngine
                 {
                     if (c is MonoBehaviour b && b.awoken && b.enabled && c.gameObject.activeInHierarchy) Call(b, "OnDisable");
                     c.destroyed = true;
-                    c.gameObject.components.Remove(c);
+                    c.owner.components.Remove(c);
                 }
                 else obj.destroyed = true;
             }

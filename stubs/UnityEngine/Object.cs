@@ -101,12 +101,18 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject owner;
-        public GameObject gameObject { get { return owner; } }
-        public Transform transform { get { return owner.transform; } }
+        // As in Unity, a destroyed component can't be used any more.
+        public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException(GetType().Name); return owner; } }
+        public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string type) : base("The object of type '" + type + "' has been destroyed but you are still trying to access it.") { }
     }
 
     public class Behaviour : Component
