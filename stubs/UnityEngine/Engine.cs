@@ -219,27 +219,20 @@ namespace UnityEngine
             foreach (var child in go.transform.children) MarkDestroyed(child.gameObject);
         }
 
-        internal static GameObject Find(string name)
+        // The active objects of the scene, depth first.
+        internal static IEnumerable<GameObject> ActiveObjects()
         {
-            foreach (var root in roots.ToArray())
+            var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
+            while (stack.Count > 0)
             {
-                var found = Find(root, name);
-                if (found != null) return found;
+                var go = stack.Pop();
+                if (!go.activeInHierarchy) continue;
+                yield return go;
+                for (int i = go.transform.childCount - 1; i >= 0; i--) stack.Push(go.transform.GetChild(i).gameObject);
             }
-            return null;
         }
 
-        static GameObject Find(GameObject go, string name)
-        {
-            if (!go.activeInHierarchy) return null;
-            if (go.name == name) return go;
-            foreach (var child in go.transform.children)
-            {
-                var found = Find(child.gameObject, name);
-                if (found != null) return found;
-            }
-            return null;
-        }
+        internal static GameObject Find(string name) { return ActiveObjects().FirstOrDefault(go => go.name == name); }
 
         // Copies the whole hierarchy; fields that point inside it point at the copies.
         internal static GameObject Instantiate(GameObject original, Vector3 position)

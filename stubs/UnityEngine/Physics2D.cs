@@ -25,13 +25,12 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        internal bool Bounds(out Vector2 min, out Vector2 max)
+        internal void Bounds(out Vector2 min, out Vector2 max)
         {
             Vector3 center = transform.position, scale = transform.lossyScale;
             float hx = System.Math.Abs(size.x * scale.x) / 2, hy = System.Math.Abs(size.y * scale.y) / 2;
             min = new Vector2(center.x - hx, center.y - hy);
             max = new Vector2(center.x + hx, center.y + hy);
-            return true;
         }
     }
 
@@ -53,17 +52,8 @@ namespace UnityEngine
 
         static List<BoxCollider2D> Colliders()
         {
-            var all = new List<BoxCollider2D>();
-            foreach (var root in Engine.sceneRoots.ToArray()) Collect(root, all);
-            return all;
-        }
-
-        static void Collect(GameObject go, List<BoxCollider2D> all)
-        {
-            if (!go.activeInHierarchy) return;
-            foreach (var c in go.components)
-                if (c is BoxCollider2D box && !box.destroyed && box.enabled) all.Add(box);
-            foreach (var child in go.transform.children) Collect(child.gameObject, all);
+            return Engine.ActiveObjects().SelectMany(go => go.components.OfType<BoxCollider2D>())
+                .Where(box => !box.destroyed && box.enabled).ToList();
         }
 
         internal static void Step()
