@@ -69,8 +69,7 @@ public static class Program
     {
         bool prefix = name.EndsWith("*");
         string key = name.TrimEnd('*');
-        return ScreenPrinter.Walk().Select(e => e.Item1)
-            .FirstOrDefault(go => prefix ? go.name.StartsWith(key) : go.name == key);
+        return Engine.ActiveObjects().FirstOrDefault(go => prefix ? go.name.StartsWith(key) : go.name == key);
     }
 }
 
@@ -84,27 +83,17 @@ public class ScreenPrinter
 
     public ScreenPrinter(TextWriter output) { this.output = output; }
 
-    public static IEnumerable<(GameObject, string)> Walk()
+    static string PathOf(Transform t)
     {
-        var stack = new Stack<(GameObject, string)>(Engine.sceneRoots.Reverse().Select(r => (r, r.name)));
-        while (stack.Count > 0)
-        {
-            var (go, path) = stack.Pop();
-            if (!go.activeInHierarchy) continue;
-            yield return (go, path);
-            for (int i = go.transform.childCount - 1; i >= 0; i--)
-            {
-                var child = go.transform.GetChild(i).gameObject;
-                stack.Push((child, path + "/" + child.name));
-            }
-        }
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
     public void Print()
     {
         var now = new Dictionary<object, string>(ReferenceEqualityComparer.Instance);
-        foreach (var (go, path) in Walk())
+        foreach (var go in Engine.ActiveObjects())
         {
+            string path = PathOf(go.transform);
             foreach (var c in go.GetComponents<Component>())
             {
                 string state = c is Text t ? t.text

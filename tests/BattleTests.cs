@@ -5,12 +5,6 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    static enemyController SpawnEnemy(int id, float x)
-    {
-        Engine.Call(bm, "spawnEnemy", id, x);
-        return Enemies().Last();
-    }
-
     static string[] DamageNumbers()
     {
         return GameObject.Find("activeCanvas").transform.Cast<Transform>()

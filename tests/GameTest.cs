@@ -68,6 +68,13 @@ public abstract class GameTest : IDisposable
             .Where(e => e != null).ToList();
     }
 
+    // Spawns an enemy as battleManager does, at x on the enemies' band.
+    protected static enemyController SpawnEnemy(int id, float x)
+    {
+        Engine.Call(bm, "spawnEnemy", id, x);
+        return Enemies().Last();
+    }
+
     // Removes the enemies, so that nothing fights while a test looks at something else.
     protected static void ClearField()
     {

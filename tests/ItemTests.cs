@@ -7,8 +7,7 @@ public class ItemTests : GameTest
 {
     static enemyController ToughEnemy(float x)
     {
-        Engine.Call(bm, "spawnEnemy", 0, x);
-        var enemy = Enemies().Last();
+        var enemy = SpawnEnemy(0, x);
         enemy.Hp = 100000;
         return enemy;
     }
@@ -150,7 +149,7 @@ public class ItemTests : GameTest
         Assert.Equal("剣 +" + sword.Lv, em.equipedWeaponText.text);
         Assert.Equal("攻撃力: " + (10 + 6 + sword.Lv) * 2, hm.atkNumText.text);
         Assert.Equal(heroController.fxType.sword, hm.hero.ft);
-        Engine.Call(bm, "spawnEnemy", 0, -2.2f);
+        SpawnEnemy(0, -2.2f);
         Frame();
         Assert.NotNull(GameObject.Find("swordFX(Clone)"));
 

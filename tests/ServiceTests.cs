@@ -133,7 +133,7 @@ public class ServiceTests : GameTest
         Load("main");
         ClearField();
         hm.hero.speed = 0;
-        Engine.Call(bm, "spawnEnemy", 405, 1f);
+        SpawnEnemy(405, 1f);
         Frame();
         Enemies().Single().death(false);
         Frame();
@@ -141,7 +141,7 @@ public class ServiceTests : GameTest
 
         ClearField();
         im.getItem(360);
-        Engine.Call(bm, "spawnEnemy", 405, 1f);
+        SpawnEnemy(405, 1f);
         Frame();
         Enemies().Single().death(false);
         Frame();
@@ -155,7 +155,7 @@ public class ServiceTests : GameTest
 
         ClearField();
         hm.AA[18].isEquiped = true;
-        for (int i = 0; i < 20; i++) Engine.Call(bm, "spawnEnemy", 0, 1f);
+        for (int i = 0; i < 20; i++) SpawnEnemy(0, 1f);
         Frame();
         foreach (var enemy in Enemies()) enemy.death(false);
         Frame();

@@ -50,7 +50,6 @@ namespace UnityEngine
         public static Action<Exception> onException = e => Console.Error.WriteLine("Exception: " + e);
 
         internal static long NextId() { return ++lastId; }
-        public static IReadOnlyList<GameObject> sceneRoots { get { return roots; } }
 
         internal static void AddRoot(GameObject go) { if (!go.isPrefab) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
@@ -220,7 +219,7 @@ namespace UnityEngine
         }
 
         // The active objects of the scene, depth first.
-        internal static IEnumerable<GameObject> ActiveObjects()
+        public static IEnumerable<GameObject> ActiveObjects()
         {
             var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
             while (stack.Count > 0)
