@@ -177,23 +177,22 @@ public class ItemTests : GameTest
     {
         Load("main");
         ClearField();
-        var ring = Select(250);
-        ring.Lv = 2;
+        Select(250);
+        Assert.Equal("力の指輪 +1", ItemButtons().Single(b => b.item.Id == 250).itemName.text);
         mm.equipItem();
         Assert.True(mm.action4.activeSelf);
         mm.equipAcc(3);
         Frame();
-        Assert.Equal("力の指輪 +2", em.equipedAcc1Text.text);
+        Assert.Equal("力の指輪 +1", em.equipedAcc1Text.text);
         Assert.True(hm.AA[(int)Item.AccAbility.maxHp].isEquiped);
-        Assert.Equal(70, hm.heroMaxHp);
-        Assert.Equal("攻撃力: 15", hm.atkNumText.text);
+        Assert.Equal(60, hm.heroMaxHp);
+        Assert.Equal("攻撃力: 14", hm.atkNumText.text);
 
-        var second = Select(251);
-        second.Lv = 1;
+        Select(251);
         mm.equipItem();
         mm.equipAcc(4);
-        Assert.Equal(3, hm.AA[(int)Item.AccAbility.maxHp].Lv);
-        Assert.Equal(80, hm.heroMaxHp);
+        Assert.Equal(2, hm.AA[(int)Item.AccAbility.maxHp].Lv);
+        Assert.Equal(70, hm.heroMaxHp);
 
         Select(250);
         mm.takeoffEquipment();

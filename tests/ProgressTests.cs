@@ -33,7 +33,7 @@ public class ProgressTests : GameTest
         Assert.Equal(2, im.checkItemExist(1));
         Assert.Equal("薬草[2]", im.button3.itemName.text);
         Assert.Equal("剣 +" + sword.Lv, em.equipedWeaponText.text);
-        Assert.Equal("力の指輪", em.equipedAcc2Text.text);
+        Assert.Equal("力の指輪 +1", em.equipedAcc2Text.text);
         Assert.Equal("地下15階", TextOf("floorText"));
         Assert.Equal("42", TextOf("stoneText"));
         Assert.Equal("123 G", TextOf("coinText"));
