@@ -1,6 +1,8 @@
 // The start. Reads a player's presses from standard input, one a line:
-//   <object> <method> [argument]   calls that public method on a component of that active object,
-//                                  as a Unity button does ("name*" matches the start of a name)
+//   <object> <method> [argument]   calls that handler on a component of that active object, as a
+//                                  Unity button does ("name*" matches the start of a name); only the
+//                                  handlers that the scenes' buttons call, and not on a button that
+//                                  is not interactable
 //   wait <seconds>                 runs that many seconds of frames
 // and prints what changed on screen after each. The end of input quits.
 // Saves and PlayerPrefs go to --data <folder> (default: ./save).
@@ -31,7 +33,10 @@ public static class Program
             Console.WriteLine("> " + line.Trim());
             Press(line);
             screen.Print();
+            string scene = Engine.sceneName;
             Engine.Frame();
+            // A scene loaded at the end of that frame: its Start runs before the next press.
+            if (Engine.sceneName != scene) Engine.Frame();
             screen.Print();
         }
         Engine.Quit();
@@ -50,11 +55,16 @@ public static class Program
         var target = FindObject(words[0]);
         if (target == null) { Console.WriteLine("no active object " + words[0]); return; }
         string argument = words.Length > 2 ? words[2] : null;
+        bool found = false;
         foreach (var component in target.GetComponents<MonoBehaviour>())
         {
             var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
             if (method == null) continue;
+            found = true;
+            if (!buttons.TryGetValue(component.GetType().Name, out var handlers) || !handlers.Contains(method.Name)) continue;
+            var button = target.GetComponent<Button>();
+            if (button != null && !button.interactable) { Console.WriteLine(words[0] + " is not interactable"); return; }
             var parameters = method.GetParameters();
             object[] values = parameters.Length == 0 ? new object[0]
                 : new[] { Convert.ChangeType(argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
@@ -62,8 +72,35 @@ public static class Program
             catch (TargetInvocationException e) { Console.WriteLine("Exception: " + e.InnerException); }
             return;
         }
-        Console.WriteLine("no method " + words[1] + " on " + words[0]);
+        Console.WriteLine(found ? "no button calls " + words[0] + " " + words[1] : "no method " + words[1] + " on " + words[0]);
     }
+
+    // The handlers that the scenes' buttons call, by component: nothing else can be pressed.
+    static readonly Dictionary<string, string[]> buttons = new Dictionary<string, string[]>
+    {
+        { "title", new[] { "startNormalGame", "startChalengeMode", "howToPlay" } },
+        { "howToPlay", new[] { "goBackToTitle", "startGamePlay" } },
+        { "menuManager", new[] { "showMenu", "hideMenu", "hideAction", "useItem", "equipItem", "equipAcc", "takeoffEquipment",
+            "throwItem", "discardItem", "showShortcutAction", "registerItemToShortcut", "buyItem", "showCraftList",
+            "showMaterialList", "DoCraft" } },
+        { "itemButton", new[] { "showActionCanvas" } },
+        { "storeItemButton", new[] { "showActionCanvas" } },
+        { "craftMenuButton", new[] { "showActionCanvas" } },
+        { "craftItemButton", new[] { "setBaseItem", "setMaterialItem" } },
+        { "shortcutButton", new[] { "useItem" } },
+        { "closeButton", new[] { "deactivateUI" } },
+        { "menuController", new[] { "showMenu", "hideMenuPanel" } },
+        { "soundPlayer", new[] { "playSound" } },
+        { "bgmPlayer", new[] { "playBgm" } },
+        { "floorSlider", new[] { "changeSliderValue" } },
+        { "speedButton", new[] { "toggleSpeed" } },
+        { "kakinManager", new[] { "purchaseItem120", "purchaseItem1140", "purchaseItem5400", "purchaseItem10200",
+            "showIabCanvas", "hideIabCanvas" } },
+        { "gameManager", new[] { "gotoTitle", "howToPlay", "lvUpWeapon", "lvUpShield", "goldenEggReward", "reviewReward",
+            "zeroGoldStone", "getEggAndBook", "getAllRareItem", "manyStone", "resetBestFloor", "descardAllItem",
+            "getFloorLvExp", "getMaxMaterial", "messageBoxTest", "deletePlayerPrefs", "doNotLoadMode" } },
+        { "heroManager", new[] { "changeRestartFloorNum", "noDamage", "rich", "suicide" } },
+    };
 
     static GameObject FindObject(string name)
     {

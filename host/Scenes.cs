@@ -258,29 +258,24 @@ public static class Scenes
         mm.craftScrollView.AddComponent<destroyOnDisable>();
         Closer(mm.craft1);
 
-        // The option panel's own menus (menuController).
+        // The option menu's tabs (menuController) and the panel inside it that holds their contents.
         var options = With<menuController>("options", optionMenu);
-        options.menuPanel = optionMenu;
-        options.menu1 = Obj("soundMenu", optionMenu, false);
+        var optionPanel = options.menuPanel = Obj("optionPanel", optionMenu, false);
+        options.menu1 = Obj("soundMenu", optionPanel, false);
         sp.soundToggle = With<Toggle>("soundToggle", options.menu1);
         bp.soundToggle = With<Toggle>("bgmToggle", options.menu1);
-        var restart = Obj("restartCanvas", optionMenu, false);
+        var restart = Obj("restartCanvas", optionPanel, false);
         options.menu2 = hm.restartCanvas = restart;
         hm.restartFloorText = Label("restartFloorText", restart);
         var slider = With<Slider>("floorSlider", restart);
         hm.fs = slider.gameObject.AddComponent<floorSlider>();
         hm.fs.restartFloorText = hm.restartFloorText;
-        options.menu3 = kakin.iabCanvas = Obj("iabCanvas", optionMenu, false);
+        options.menu3 = kakin.iabCanvas = Obj("iabCanvas", optionPanel, false);
         Label("packs", kakin.iabCanvas, "10000G+50 / 100000G+500 / 500000G+2500 / 1000000G+5000");
         Closer(kakin.iabCanvas);
-        options.menu4 = Obj("titleMenu", optionMenu, false);
-        options.menu5 = Obj("debugMenu", optionMenu, false);
+        options.menu4 = Obj("titleMenu", optionPanel, false);
+        options.menu5 = Obj("debugMenu", optionPanel, false);
         options.menu5.AddComponent<getUnixTimeStamp>();
-
-        var panel = With<actionController>("actionController", canvas);
-        panel.actionPanel = Obj("actionPanel", panel.gameObject);
-        panel.actionMenu1 = Label("actionMenu1", panel.actionPanel, "使う / 投げる").gameObject;
-        panel.actionMenu2 = Label("actionMenu2", panel.actionPanel, "装備位置", false).gameObject;
 
         var fade = With<Image>("fadePanel", canvas);
         fade.color = new Color(0, 0, 0, 0);

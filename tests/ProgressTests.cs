@@ -165,14 +165,7 @@ public class ProgressTests : GameTest
         options.menu3.GetComponentInChildren<closeButton>().deactivateUI();
         Assert.False(options.menu3.activeSelf);
         options.showMenu(3);
-        Assert.False(mm.menu4.activeSelf);
-
-        var panel = Get<actionController>("actionController");
-        panel.showMenu(2);
-        Assert.True(panel.actionMenu2.activeSelf && !panel.actionMenu1.activeSelf);
-        panel.showMenu(2);
-        Assert.False(panel.actionPanel.activeSelf);
-        panel.showMenu(1);
-        Assert.True(panel.actionPanel.activeSelf && panel.actionMenu1.activeSelf);
+        Assert.False(options.menuPanel.activeSelf);
+        Assert.True(mm.menu4.activeSelf);
     }
 }

@@ -48,6 +48,7 @@ public class ServiceTests : GameTest
         kakin.showIabCanvas();
         kakin.purchaseItem120();
         kakin.purchaseItem10200();
+        Program.Press("kakinManager SucceededItem120");
         Assert.Equal(0, hm.heroCoin);
         Assert.Equal(0, gm.stoneNum);
         Assert.True(kakin.iabCanvas.activeSelf);
