@@ -245,7 +245,9 @@ public class gameManager : MonoBehaviour {
 	
 	public void gotoTitle(){
 		initParam();
-		StartCoroutine(saveData ());
+		// Saves at once: the scene change would destroy this manager before the coroutine's wait ends.
+		IEnumerator save = saveData ();
+		while (save.MoveNext ()) {}
 		Application.LoadLevel("title");
 	}
 

@@ -28,6 +28,7 @@ public class ProgressTests : GameTest
         hm.setRestartFloorNum(11);
         gm.saveDataFromOutside();
         Frame();
+        Frame();
 
         Load("main");
         Assert.Equal(2, im.checkItemExist(1));
@@ -127,6 +128,7 @@ public class ProgressTests : GameTest
         Assert.Equal(0f, soundPlayer.Instance.GetComponent<AudioSource>().volume);
         Assert.False(soundPlayer.Instance.soundToggle.isOn);
         gm.saveDataFromOutside();
+        Frame();
         Frame();
 
         Load("main");

@@ -38,7 +38,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static bool loading;
+        static bool loading, inFrame;
         static string pendingScene;
 
         public static float frameTime = 0.02f;
@@ -95,6 +95,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            inFrame = true;
             frameCount++;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -120,6 +121,7 @@ namespace UnityEngine
             foreach (var b in Live()) Call(b, "OnGUI");
             ProcessDestroyQueue();
             if (pendingScene != null) LoadScene(pendingScene);
+            inFrame = false;
         }
 
         public static void Quit()
@@ -370,7 +372,8 @@ namespace UnityEngine
                 if (!c.routine.MoveNext()) { c.done = true; return; }
             }
             catch (Exception e) { c.done = true; Report(e); return; }
-            c.resumeFrame = frameCount + 1;
+            // A press between frames is in the coming frame's Update, as Unity's buttons are.
+            c.resumeFrame = frameCount + (inFrame ? 1 : 2);
             c.resumeTime = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
         }
 
