@@ -45,6 +45,7 @@ public class enemyController : MonoBehaviour {
     dropItemDatabase dItemDB;
     bool bossStatusDone;
     bossStatus bs;
+    bool deadFlg;
 
     /// <summary>
     /// Looked up by name in Awake so it is ready before spawnStatus or decreaseHp run.
@@ -129,7 +130,8 @@ public class enemyController : MonoBehaviour {
         dmg = dmg + defignoredmg;
         this.Hp -= dmg;
 
-        if (this.Hp <= 0)
+        // deadFlg: a second hit in the same frame, before Destroy takes effect, must not kill again.
+        if (this.Hp <= 0 && !deadFlg)
         {
             // From level 1000 up, the log is cleared and shows only the name.
             if (this.Lv < 1000) {
@@ -413,6 +415,7 @@ public class enemyController : MonoBehaviour {
         if (this.isBoss) {
             updateBossStatus();
         }
+        deadFlg = true;
         this.rewardNew();
         // rewardNew runs before Destroy, while the position is still valid.
         Destroy(this.gameObject);

@@ -26,6 +26,13 @@ public class BattleTests : GameTest
         Assert.Contains("スライム を倒した。", Log);
         Assert.Equal(3, hm.heroExp);
         Assert.Equal("1 G", TextOf("coinText"));
+
+        // Two hits in one frame, before the enemy is gone, kill it once.
+        var twice = SpawnEnemy(0, 2.0f);
+        Frame();
+        twice.decreaseHp(0, 20);
+        twice.decreaseHp(0, 20);
+        Assert.Equal(6, hm.heroExp);
     }
 
     [Fact]
