@@ -663,35 +663,36 @@ public class itemManager : MonoBehaviour {
 		switch (num) {
 			case 1:
 				//選択したスロットにすでにアイテムがあったらショートカットFlgを解除する
-				if(shortcutItem1.Id > 0){
+				// The field may still hold an item since moved to another slot: its flag is cleared only while it is in this one.
+				if(shortcutItem1.Id > 0 && shortcutItem1.ShortcutFlg == 1){
 					takeoffShortcutIcon(shortcutItem1);
 				}
 				shortcutItem1 = item;
 				button1.GetComponent<shortcutButton> ().setButton (item);
 				break;
 			case 2:
-				if(shortcutItem2.Id > 0){
+				if(shortcutItem2.Id > 0 && shortcutItem2.ShortcutFlg == 2){
 					takeoffShortcutIcon(shortcutItem2);
 				}
 				shortcutItem2 = item;
 				button2.GetComponent<shortcutButton> ().setButton (item);
 				break;
 			case 3:
-				if(shortcutItem3.Id > 0){
+				if(shortcutItem3.Id > 0 && shortcutItem3.ShortcutFlg == 3){
 					takeoffShortcutIcon(shortcutItem3);
 				}
 				shortcutItem3 = item;
 				button3.GetComponent<shortcutButton> ().setButton (item);
 				break;
 			case 4:
-				if(shortcutItem4.Id > 0){
+				if(shortcutItem4.Id > 0 && shortcutItem4.ShortcutFlg == 4){
 					takeoffShortcutIcon(shortcutItem4);
 				}
 				shortcutItem4 = item;
 				button4.GetComponent<shortcutButton> ().setButton (item);
 				break;
 			case 5:
-				if(shortcutItem5.Id > 0){
+				if(shortcutItem5.Id > 0 && shortcutItem5.ShortcutFlg == 5){
 					takeoffShortcutIcon(shortcutItem5);
 				}
 				shortcutItem5 = item;

@@ -230,5 +230,15 @@ public class ItemTests : GameTest
         Assert.False(im.button1.itemName.gameObject.activeSelf);
         Assert.True(im.button1.defaultText.gameObject.activeSelf);
         Assert.Equal(0, im.checkItemExist(1));
+
+        // A bread moved from slot 1 to slot 2 keeps its slot when a potion takes slot 1.
+        var bread = Select(20);
+        mm.registerItemToShortcut(1);
+        Select(20);
+        mm.registerItemToShortcut(2);
+        Select(1);
+        mm.registerItemToShortcut(1);
+        Assert.Equal(2, bread.ShortcutFlg);
+        Assert.Equal(1, Held(1).ShortcutFlg);
     }
 }
