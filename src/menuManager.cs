@@ -420,6 +420,9 @@ public class menuManager : MonoBehaviour
 				}
 				
 				im.discardItem(materialItem);
+				// The used material is no longer selected, so a second press cannot spend it again.
+				materialItem = null;
+				craftMaterialButton.GetComponent<craftMenuButton> ().resetButton ();
 				
 				int ii = craftResult.Id;
 				

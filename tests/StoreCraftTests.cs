@@ -82,6 +82,9 @@ public class StoreCraftTests : GameTest
         Assert.Equal(7, gm.stoneNum);
         Assert.Equal(0, im.checkItemExist(200));
         Assert.Contains("剣+" + (lv + 3) + "を入手しました。", Messages());
+        mm.DoCraft();
+        Assert.Equal(7, gm.stoneNum);
+        Assert.Contains("合成元と素材を選択してください。", Messages());
 
         im.addItemWithNum(200, 1, 20);
         gm.addStone(20, false);
