@@ -26,7 +26,8 @@ public class adManager : MonoBehaviour {
             options.resultCallback = result =>
             {
                 Debug.Log(result.ToString());
-                imt.adDone(coin, stone);
+                // Only a watched ad pays; skipped or failed ones don't.
+                if (result == ShowResult.Finished) imt.adDone(coin, stone);
                 successFlg = true;
             };
             Advertisement.Show(null,options);

@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
         Time.timeScale = 1;
         UnityEngine.Random.InitState(20261213);
         UnityEngine.Advertisements.Advertisement.ready = true;
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Finished;
         Prime31.GoogleIAB.answerPaidForTest(false);
         Engine.exceptions.Clear();
         Scenes.Register();

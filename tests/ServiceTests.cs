@@ -18,6 +18,11 @@ public class ServiceTests : GameTest
         Assert.Contains("750Gとクリスタル50個を入手しました。", Messages());
         Assert.Equal(0, im.checkItemExist(362));
 
+        UnityEngine.Advertisements.Advertisement.showResult = UnityEngine.Advertisements.ShowResult.Skipped;
+        Select(360);
+        mm.useItem();
+        Assert.Equal(750, hm.heroCoin);
+
         UnityEngine.Advertisements.Advertisement.ready = false;
         Select(363);
         mm.useItem();
