@@ -17,7 +17,7 @@ public class saveDataManager2 : MonoBehaviour {
 	
 	public static List<itemSaveData> loadItemData() {
 		string path = Application.persistentDataPath + "/itemSaveData";
-		FileStream fs = new FileStream(path, FileMode.Open , FileAccess.Read);
+		using FileStream fs = new FileStream(path, FileMode.Open , FileAccess.Read);
 		BinaryReader reader = new BinaryReader(fs);
 		List<itemSaveData> saveDataList= new List<itemSaveData> ();
 		if(reader != null){
@@ -42,7 +42,7 @@ public class saveDataManager2 : MonoBehaviour {
 	
 	public static otherSaveData loadOtherData() {
 		string path = Application.persistentDataPath + "/otherSaveData";
-		FileStream fs = new FileStream(path, FileMode.Open , FileAccess.Read);
+		using FileStream fs = new FileStream(path, FileMode.Open , FileAccess.Read);
 		BinaryReader reader = new BinaryReader(fs);
 		otherSaveData saveDataList= new otherSaveData ();
 		if(reader != null){

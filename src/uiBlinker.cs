@@ -24,7 +24,7 @@ public class uiBlinker : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// flg blocks a new cycle until the last one ends. Each cycle is 0.5 s at half alpha, then
-		// 1 s at full alpha.
+		// interval seconds (1 by default) at full alpha.
 		if(this.gameObject.activeSelf && flg){
 				flg = false;
 			StartCoroutine("blink");
@@ -42,7 +42,7 @@ public class uiBlinker : MonoBehaviour {
 		color.a = 1.0f;
 		img.color = color;
 
-		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForSeconds(interval);
 
 		flg = true;
 	}
